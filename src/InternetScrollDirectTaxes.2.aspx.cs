@@ -157,7 +157,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         CreateFolder(actualPath);
                         string strAppPath = actualPath + "\\DedFromFinacle.txt";
 
-                        List<string> lines = new TdsDataFacade().GetTextReportData(Convert.ToInt16(drpMonth.SelectedValue), Convert.ToInt32(Convert.ToInt16(drpMonth.SelectedValue) < 4 ? (Convert.ToInt32(SessionHelper.Current.FinYear) + 1) : Convert.ToInt32(SessionHelper.Current.FinYear)));
+                        List<string> lines = new TdsDataFacade().GetTextReportData(Convert.ToInt16(ddlMonth.SelectedValue), Convert.ToInt32(Convert.ToInt16(ddlMonth.SelectedValue) < 4 ? (Convert.ToInt32(SessionHelper.Current.FinYear) + 1) : Convert.ToInt32(SessionHelper.Current.FinYear)));
                         if (lines.Count() > 0)
                         {
                             File.WriteAllLines(strAppPath, lines.ToArray(), Encoding.Default);

@@ -239,9 +239,17 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
     public void WriteExcel(
                                         DataSet ds,
                                         String outputFilePath,
-                                        String allSheetInfo
+                                        String allSheetInfo,
+                                        bool flag,
+                                        String sheetsToRemove,
+                                        bool writeTitle,
+                                        int titleRow,
+                                        String title = ""
                                     )
     {
+        // The flag is passed by every caller and changes nothing here. sheetsToRemove names, separated
+        // by ';', the template sheets that are dropped; with writeTitle the title goes into the first
+        // cell of titleRow (1-based) of each filled sheet.
         InitializeWorkbook(outputFilePath);
 
         for (int i = 0; i < ds.Tables.Count; i++)
@@ -270,9 +278,15 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                 startRowIndex++;
             }
 
+            if (writeTitle)
+                (templateSheet.GetRow(titleRow - 1) ?? templateSheet.CreateRow(titleRow - 1)).CreateCell(0).SetCellValue(title);
+
             templateSheet.ForceFormulaRecalculation = true;
             WriteToFile(outputFilePath);
         }
+        foreach (string sheetName in sheetsToRemove.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            hssfworkbook.RemoveSheetAt(hssfworkbook.GetSheetIndex(sheetName));
+        WriteToFile(outputFilePath);
 
     }
     private void InitializeWorkbook(string outputFilePath)
