@@ -75,6 +75,7 @@ namespace Jalsano.TDS.DataAccess
             foreach (var table in tables)
             {
                 table.DataSet?.Tables.Remove(table);
+                table.TableName = "Table" + dataSet.Tables.Count;
                 dataSet.Tables.Add(table);
             }
             return dataSet;

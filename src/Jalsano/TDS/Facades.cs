@@ -286,7 +286,7 @@ namespace Jalsano.TDS.BusinessLayer.Facade
             return Db.AsDataSet(
                 Db.Query(
                     "SELECT c.BSRCode AS BSRCODE, c.PaidDate AS CHALLANPAIDDATE, c.SerialNo AS SERIALNO, c.Amount AS CHALLANTOTAL, " +
-                    "c.EReturnID AS CHALLANERETURNID, b.TRACESACNAME, b.TRACESACPWD, lower(hex(randomblob(4))) AS RVAL " +
+                    "c.EReturnID AS CHALLANERETURNID, b.TRACESACNAME, b.TRACESACPWD, lower(hex(randomblob(2))) AS RVAL " +
                     "FROM Challan c JOIN Branch b ON b.ID = c.BranchID " + ofReturn + "ORDER BY c.PaidDate, c.ID",
                     branchId, formId, quarter),
                 Db.Query(
