@@ -43,10 +43,10 @@
             if (rows.indexOf(all[i].id) < 0) all[i].style.display = "none";
     }
 
-    // Disables the TRACES report's inputs while another report is selected.
+    // Disables the TRACES report's branch code, form and quarter while another report is selected.
     function Disable_Traces_Report() {
         var disabled = document.getElementById('<%= lstReportType.ClientID %>').value != "61";
-        var inputs = document.querySelectorAll("#rowTraces input, #rowTraces select");
+        var inputs = document.querySelectorAll("#rowTraces input[type=text], #rowTraces select");
         for (var i = 0; i < inputs.length; i++) inputs[i].disabled = disabled;
     }
 
