@@ -5,7 +5,8 @@ cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 dotnet build src/Site.csproj -nologo -v q
 dotnet build tests/Site.Tests/Site.Tests.csproj -nologo -v q
-runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472" -name xunit.console.exe)
+packages=$(dotnet nuget locals global-packages --list | sed -E 's/^global-packages: //')
+runner="$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 set +e
 mono "$runner" tests/Site.Tests/bin/Site.Tests.dll -noshadow -parallel none | tee .run-tests.log
 status=${PIPESTATUS[0]}
