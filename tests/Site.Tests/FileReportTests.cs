@@ -98,6 +98,42 @@ namespace Site.Tests
         }
 
         [Fact]
+        public void MismatchListsTheDeductionsOffTheirRateForTheBranchesUnderABranchAdmin()
+        {
+            site.Sql("INSERT INTO Deduction (ID, BranchID, FormID, SectionID, AccountNo, AmountPaid, TDSRate, TDSAmount, DeductionDate) VALUES " +
+                     "(1, 3, 2, 1, 'RIGHT', 5000, 10, 500, '2019-05-10'), (2, 3, 2, 1, 'SHORT', 5000, 10, 450, '2019-05-11'), " +
+                     "(3, 1, 2, 1, 'HEAD', 1000, 10, 90, '2019-05-12'), (4, 3, 2, 1, 'JUNE', 1000, 10, 90, '2019-06-12');");
+            site.Host.Grant("2019", new[] { Access.Reports });
+            var browser = new Browser(site).SignIn("branchadmin", branch: 2, parent: 1);
+            browser.Preview("56", "ddlMonth=5");
+
+            var sheet = Workbook(browser.Download()).GetSheet("Mismatch Report");
+            Assert.Equal("for May 2019", sheet.GetRow(2).GetCell(0).StringCellValue);
+            Assert.Equal(new[] { "1001", "SHORT" }, new[] { 0, 1 }.Select(c => sheet.GetRow(7).GetCell(c).StringCellValue));
+            Assert.Equal("500.00", sheet.GetRow(7).GetCell(8).StringCellValue);
+            Assert.Null(sheet.GetRow(8));
+        }
+
+        [Fact]
+        public void ThePanListTakesTheQuarterAndVerifyPanChecksEachPan()
+        {
+            int year = System.DateTime.Now.Year - 1;
+            site.Sql("INSERT INTO Deduction (ID, BranchID, FormID, CustomerName, PAN, AmountPaid, TDSRate, TDSAmount, DeductionDate) VALUES " +
+                     "(1, 3, 2, 'Ravi', 'ABCDE1234F', 100, 10, 10, '2019-06-30'), (2, 3, 1, 'Salary', 'SALAR1234Y', 100, 10, 10, '2019-05-01'), " +
+                     "(3, 3, 2, 'Mira', 'QQQQQ9999Q', 100, 10, 10, '2019-07-01'), " +
+                     "(4, 3, 2, 'Anil', 'ANILX12', 100, 10, 10, '" + year + "-05-03'), (5, 3, 2, 'Gita', 'GGGGG1111G', 100, 10, 10, '" + year + "-05-04');");
+            var browser = new Browser(site).SignIn("user");
+            browser.Preview("71", "ddlQuarter=1");
+            Assert.Equal("ABCDE1234F", Encoding.UTF8.GetString(browser.Download().Body));
+
+            browser.Request("GET", Browser.ReportsPage);
+            browser.Preview("39", "ddlMonth=5");
+            var workbook = Workbook(browser.Download());
+            Assert.Equal(new[] { "ANILX12", "Anil", "1001", "Invalid" }, new[] { 0, 1, 2, 3 }.Select(c => Cell(workbook, "PAN Data", 2, c)));
+            Assert.Equal(new[] { "GGGGG1111G", "Valid" }, new[] { 0, 3 }.Select(c => Cell(workbook, "PAN Data", 3, c)));
+        }
+
+        [Fact]
         public void TheCsiListIsSentAtOnce()
         {
             var browser = new Browser(site).SignIn("user");
