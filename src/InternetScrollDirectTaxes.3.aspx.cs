@@ -251,6 +251,8 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
         // by ';', the template sheets that are dropped; with writeTitle the title goes into the first
         // cell of titleRow (1-based) of each filled sheet.
         InitializeWorkbook(outputFilePath);
+        foreach (string sheetName in sheetsToRemove.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            hssfworkbook.RemoveSheetAt(hssfworkbook.GetSheetIndex(sheetName));
 
         for (int i = 0; i < ds.Tables.Count; i++)
         {
@@ -284,9 +286,6 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
             templateSheet.ForceFormulaRecalculation = true;
             WriteToFile(outputFilePath);
         }
-        foreach (string sheetName in sheetsToRemove.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
-            hssfworkbook.RemoveSheetAt(hssfworkbook.GetSheetIndex(sheetName));
-        WriteToFile(outputFilePath);
 
     }
     private void InitializeWorkbook(string outputFilePath)
