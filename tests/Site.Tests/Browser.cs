@@ -114,8 +114,6 @@ namespace Site.Tests
         public string Link(string id)
         {
             var link = Regex.Match(Html, "id=\"ctl00_MainContent_" + id + "\" href=\"(.*?)\"");
-            if (!link.Success)
-                link = Regex.Match(Html, "<a [^>]*href=\"([^\"]*)\"[^>]*id=\"ctl00_MainContent_" + id + "\"");
             return link.Success ? WebUtility.HtmlDecode(link.Groups[1].Value) : null;
         }
 

@@ -110,15 +110,12 @@ namespace Site.Tests
             site.Host.Grant("2019", new[] { Access.UploadCustomerMaster });
             browser = new Browser(site).SignIn("user");
             browser.Preview("34", "rdbURNDetails=1", "txtDeductionDate=10/05/2019");
+            var link = browser.Link("hlinkDownloadFile");
             file = browser.Download();
             Assert.Equal(200, file.Status);
             Assert.Contains("filename=\"URNDetails_10052019.txt\"", file.Headers["Content-Disposition"]);
             Assert.Contains("U-77|1001|ABCDE1234F|Ravi|5000.00|500.00", Encoding.UTF8.GetString(file.Body));
 
-            File.Delete(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "URNDetails_10052019.txt"));
-            browser.Request("GET", Browser.ReportsPage);
-            browser.Preview("34", "rdbURNDetails=1", "txtDeductionDate=10/05/2019");
-            var link = browser.Link("hlinkDownloadFile");
             File.Delete(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "URNDetails_10052019.txt"));
             Assert.Equal(404, browser.Request("GET", "Download/Download.aspx", link.Substring(link.IndexOf('?') + 1)).Status);
         }
