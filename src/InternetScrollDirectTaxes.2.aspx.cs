@@ -888,7 +888,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                             string FileSource = tempPath + "\\RemittanceDetail.xls";
                             string mapPath = Server.MapPath("~");
                             int financialYear = 0;
-                            if (month == "1" || month == "2" || month == "3" || month == "4")
+                            if (month == "1" || month == "2" || month == "3")
                             {
                                 financialYear = Common.ConvertToInt(SessionHelper.Current.FinYear) + 1;
                             }
@@ -998,7 +998,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                             string FileSource = tempPath + "\\" + "MismatchReport" + ".xls";
                             string mapPath = Server.MapPath("~");
                             int financialYear = 0;
-                            if (mismatchmonth == "1" || mismatchmonth == "2" || mismatchmonth == "3" || mismatchmonth == "4")
+                            if (mismatchmonth == "1" || mismatchmonth == "2" || mismatchmonth == "3")
                             {
                                 financialYear = Common.ConvertToInt(SessionHelper.Current.FinYear) + 1;
                             }
@@ -1022,7 +1022,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                             dtMonth.Clear();
                             dtMonth.Columns.Add("Month");
                             DataRow dr = dtMonth.NewRow();
-                            var specifiedMonth = (Convert.ToInt32(ddlMonth.SelectedValue) >= 4 ? (ddlMonth.SelectedItem.Text + " " + financialYear) : (ddlMonth.SelectedItem.Text + " " + ((financialYear + 1))));
+                            var specifiedMonth = ddlMonth.SelectedItem.Text + " " + financialYear;
                             dr["Month"] = "for " + specifiedMonth;
                             dtMonth.Rows.Add(dr);
                             DataSet dsMonth = new DataSet();
@@ -1068,7 +1068,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                             string FileSource = tempPath + "\\" + "ChallanRemittanceReport" + ".xls";
                             string mapPath = Server.MapPath("~");
                             int financialYear = 0;
-                            if (selectedMonth == "1" || selectedMonth == "2" || selectedMonth == "3" || selectedMonth == "4")
+                            if (selectedMonth == "1" || selectedMonth == "2" || selectedMonth == "3")
                             {
                                 financialYear = Common.ConvertToInt(SessionHelper.Current.FinYear) + 1;
                             }
@@ -1092,7 +1092,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                             dtMonth.Clear();
                             dtMonth.Columns.Add("Month");
                             DataRow dr = dtMonth.NewRow();
-                            var specifiedMonth = (Convert.ToInt32(ddlMonth.SelectedValue) >= 4 ? (ddlMonth.SelectedItem.Text + " " + financialYear) : (ddlMonth.SelectedItem.Text + " " + ((financialYear + 1))));
+                            var specifiedMonth = ddlMonth.SelectedItem.Text + " " + financialYear;
                             dr["Month"] = "for " + specifiedMonth;
                             dtMonth.Rows.Add(dr);
                             DataSet dsMonth = new DataSet();
@@ -1136,7 +1136,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                             string FileSource = tempPath + "\\" + "DeductionAuditReportSB" + ".xls";
                             string mapPath = Server.MapPath("~");
                             int financialYear = 0;
-                            if (monthAudit == "1" || monthAudit == "2" || monthAudit == "3" || monthAudit == "4")
+                            if (monthAudit == "1" || monthAudit == "2" || monthAudit == "3")
                             {
                                 financialYear = Common.ConvertToInt(SessionHelper.Current.FinYear) + 1;
                             }
@@ -1220,7 +1220,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                             dtMonth.Clear();
                             dtMonth.Columns.Add("Month");
                             DataRow dr = dtMonth.NewRow();
-                            var specifiedMonth = (Convert.ToInt32(ddlMonth.SelectedValue) >= 4 ? (ddlMonth.SelectedItem.Text + " " + financialYear) : (ddlMonth.SelectedItem.Text + " " + ((financialYear + 1))));
+                            var specifiedMonth = ddlMonth.SelectedItem.Text + " " + financialYear;
                             dr["Month"] = "for " + specifiedMonth;
                             dtMonth.Rows.Add(dr);
                             DataSet dsMonth = new DataSet();

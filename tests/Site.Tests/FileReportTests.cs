@@ -69,6 +69,12 @@ namespace Site.Tests
             superAdmin.Preview("57", "ddlMonth=5");
             workbook = Workbook(superAdmin.Download());
             Assert.Equal("1002", Cell(workbook, "Challan Remittance Report", 8, 0));
+
+            // January falls in the second calendar year of financial year 2019.
+            site.Sql("INSERT INTO Challan (ID, BranchID, BSRCode, SerialNo, PaidDate, Amount) VALUES (4, 3, '0510004', '14', '2020-01-07', 10);");
+            user.Request("GET", Browser.ReportsPage);
+            user.Preview("57", "ddlMonth=1");
+            Assert.Equal("for January 2020", Cell(Workbook(user.Download()), "Challan Remittance Report", 3, 0));
         }
 
         [Fact]
@@ -87,6 +93,11 @@ namespace Site.Tests
             Assert.Equal("Region North", Cell(workbook, "Deduction Audit Report", 6, 2));
             Assert.Equal("194A", Cell(workbook, "Deduction Audit Report", 6, 11));
             Assert.Equal("194C", Cell(workbook, "Deduction Audit Report", 6, 12));
+
+            site.Sql("INSERT INTO AuditTrail VALUES (2, 1, '2020-01-20', 'clerk1', 'Edited', 1, 4000, 10, 400);");
+            browser.Request("GET", Browser.ReportsPage);
+            browser.Preview("58", "ddlMonth=1", "hdnBranchID=-1");
+            Assert.Equal("for January 2020", Cell(Workbook(browser.Download()), "Deduction Audit Report", 3, 0));
 
             site.Host.Grant("2019", new[] { Access.ReconciliationReport });
             browser = new Browser(site).SignIn("superadmin");
@@ -112,6 +123,13 @@ namespace Site.Tests
             Assert.Equal(new[] { "1001", "SHORT" }, new[] { 0, 1 }.Select(c => sheet.GetRow(7).GetCell(c).StringCellValue));
             Assert.Equal("500.00", sheet.GetRow(7).GetCell(8).StringCellValue);
             Assert.Null(sheet.GetRow(8));
+
+            // April opens financial year 2019.
+            site.Sql("INSERT INTO Deduction (ID, BranchID, FormID, SectionID, AccountNo, AmountPaid, TDSRate, TDSAmount, DeductionDate) VALUES " +
+                     "(5, 3, 2, 1, 'APRIL', 1000, 10, 90, '2019-04-12');");
+            browser.Request("GET", Browser.ReportsPage);
+            browser.Preview("56", "ddlMonth=4");
+            Assert.Equal("for April 2019", Workbook(browser.Download()).GetSheet("Mismatch Report").GetRow(2).GetCell(0).StringCellValue);
         }
 
         [Fact]
