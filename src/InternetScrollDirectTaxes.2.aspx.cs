@@ -505,11 +505,11 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         string Year = "";
                         if (Convert.ToInt32(ddlMonth.SelectedValue) <= 3)
                         {
-                            Year = DateTime.Now.Year.ToString();
+                            Year = (Common.ConvertToInt(SessionHelper.Current.FinYear) + 1).ToString();
                         }
                         else
                         {
-                            Year = (DateTime.Now.Year - 1).ToString();
+                            Year = SessionHelper.Current.FinYear;
                         }
                         if (Convert.ToInt32(ddlMonth.SelectedValue) < 10)
                         {

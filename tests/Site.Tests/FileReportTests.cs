@@ -135,17 +135,17 @@ namespace Site.Tests
         [Fact]
         public void ThePanListTakesTheQuarterAndVerifyPanChecksEachPan()
         {
-            int year = System.DateTime.Now.Year - 1;
             site.Sql("INSERT INTO Deduction (ID, BranchID, FormID, CustomerName, PAN, AmountPaid, TDSRate, TDSAmount, DeductionDate) VALUES " +
                      "(1, 3, 2, 'Ravi', 'ABCDE1234F', 100, 10, 10, '2019-06-30'), (2, 3, 1, 'Salary', 'SALAR1234Y', 100, 10, 10, '2019-05-01'), " +
                      "(3, 3, 2, 'Mira', 'QQQQQ9999Q', 100, 10, 10, '2019-07-01'), " +
-                     "(4, 3, 2, 'Anil', 'ANILX12', 100, 10, 10, '" + year + "-05-03'), (5, 3, 2, 'Gita', 'GGGGG1111G', 100, 10, 10, '" + year + "-05-04');");
+                     "(4, 3, 2, 'Anil', 'ANILX12', 100, 10, 10, '2019-08-03'), (5, 3, 2, 'Gita', 'GGGGG1111G', 100, 10, 10, '2019-08-04');");
             var browser = new Browser(site).SignIn("user");
             browser.Preview("71", "ddlQuarter=1");
             Assert.Equal("ABCDE1234F", Encoding.UTF8.GetString(browser.Download().Body));
 
             browser.Request("GET", Browser.ReportsPage);
-            browser.Preview("39", "ddlMonth=5");
+            // August of the signed-in financial year, 2019, whatever today's date.
+            browser.Preview("39", "ddlMonth=8");
             var workbook = Workbook(browser.Download());
             Assert.Equal(new[] { "ANILX12", "Anil", "1001", "Invalid" }, new[] { 0, 1, 2, 3 }.Select(c => Cell(workbook, "PAN Data", 2, c)));
             Assert.Equal(new[] { "GGGGG1111G", "Valid" }, new[] { 0, 3 }.Select(c => Cell(workbook, "PAN Data", 3, c)));
