@@ -822,11 +822,11 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                 else
                                     if (ddlQuarter.SelectedValue == "4")
                                     {
-                                        queryString = queryString + "&fromDate=" + Encrypt_Query_String_Others(Convert.ToDateTime("01/01/" + (Convert.ToInt32(SessionHelper.Current.FinYear) + 1)).ToString(
-                                    "dd/MMM/yyyy"),keyword,false);
+                                        queryString = queryString + "&fromDate=" + Convert.ToDateTime("01/01/" + (Convert.ToInt32(SessionHelper.Current.FinYear) + 1)).ToString(
+                                    "dd/MMM/yyyy");
 
-                                        queryString = queryString + "&toDate=" + Encrypt_Query_String_Others(Convert.ToDateTime("31/03/" + (Convert.ToInt32(SessionHelper.Current.FinYear) + 1)).ToString(
-                                      "dd/MMM/yyyy"),keyword,false);
+                                        queryString = queryString + "&toDate=" + Convert.ToDateTime("31/03/" + (Convert.ToInt32(SessionHelper.Current.FinYear) + 1)).ToString(
+                                      "dd/MMM/yyyy");
                                     }
 
                         ScriptManager.RegisterStartupScript(this, basePage.GetType(), "OpenReport",

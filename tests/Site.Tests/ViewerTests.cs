@@ -65,6 +65,12 @@ namespace Site.Tests
             viewer = browser.Viewer();
             Assert.Equal("TDSGreaterThanPaidAmount", viewer["rpt"]);
             Assert.Equal("3", viewer["quarterID"]);
+
+            // The challan report sends its dates as they are, the fourth quarter's too.
+            site.Host.Grant("2019", new[] { Access.RequiredAmt });
+            browser = new Browser(site).SignIn("user");
+            browser.Preview("46", "ddlQuarter=4");
+            Assert.Contains("&fromDate=01/Jan/2020&toDate=31/Mar/2020','Reports')", browser.Html);
         }
 
         [Fact]
