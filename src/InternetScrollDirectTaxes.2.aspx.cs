@@ -1525,11 +1525,15 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                                 strDataText = strDataText + dtEReturn.Rows[1][0] + Delimiter_String;
                                                 strDataText = strDataText + dtEReturn.Rows[1][1] + Delimiter_String;
                                             }
+                                            else
+                                                strDataText = strDataText + Delimiter_String + Delimiter_String;
                                             if (dtEReturn.Rows.Count > 2)
                                             {
                                                 strDataText = strDataText + dtEReturn.Rows[2][0] + Delimiter_String;
                                                 strDataText = strDataText + dtEReturn.Rows[2][1] + Delimiter_String;
                                             }
+                                            else
+                                                strDataText = strDataText + Delimiter_String + Delimiter_String;
                                             strDataText = strDataText + eTDSTracesUsername + Delimiter_String;
                                             strDataText = strDataText + eTDSTracesPassword;
                                         }

@@ -83,6 +83,14 @@ namespace Site.Tests
             Assert.Null(sheet.GetRow(2));
         }
 
+
+            // With only two deductees the third's fields stay, empty, before the login.
+            site.Sql("DELETE FROM Deduction WHERE ID > 2;");
+            browser.Request("GET", Browser.ReportsPage);
+            browser.Preview("61", "TracesFile=rdbTxt");
+            fields = Encoding.UTF8.GetString(browser.Download().Body).Trim('\uFEFF').Split('µ');
+            Assert.Equal(new[] { "BBBBB2222B", "150.00", "", "" }, fields.Skip(15).Take(4));
+            AssertLogin(fields[19], fields[20]);
         // The user name field is the row's key followed by the name encrypted under its first four characters.
         private static void AssertLogin(string userName, string password)
         {
