@@ -70,10 +70,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
             // remove reports based on license
             ShowOrRemoveReportsBasedOnLicense();
 
-            if (File.Exists(Server.MapPath("~/da.set")))
-            {
-                LoadDataAuditType();
-            }
+            LoadDataAuditType();
 
             lstReportType.Items[0].Selected = true;
             GetZOROBranches();

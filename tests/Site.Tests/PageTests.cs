@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Jalsano.WebLicense;
 using Xunit;
@@ -48,6 +49,12 @@ namespace Site.Tests
                              browser.Options("ddlDataAuditType").Select(o => o.Key + ":" + o.Value));
                 Assert.Contains("DisplayControls(1);", browser.Html.Substring(browser.Html.IndexOf("__EVENTVALIDATION")));
             }
+
+            // Without da.set the data-audit report is taken out of the list.
+            var daSet = Path.Combine(site.Root, "da.set");
+            File.Move(daSet, daSet + ".off");
+            try { Assert.DoesNotContain("40", new Browser(site).SignIn("user").Reports()); }
+            finally { File.Move(daSet + ".off", daSet); }
         }
 
         [Fact]
