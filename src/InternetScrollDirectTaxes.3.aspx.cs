@@ -275,7 +275,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
 
                 for (startColIndex = 0; startColIndex < myArray.Length; startColIndex++)
                 {
-                    outputRow.CreateCell(startColIndex).SetCellValue(Convert.ToString(myArray[startColIndex]));
+                    outputRow.CreateCell(startColIndex + column).SetCellValue(Convert.ToString(myArray[column]));
                 }
                 startRowIndex++;
             }
@@ -363,7 +363,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
 
 
 
-                if (Path.GetExtension(fileUpload.PostedFile.FileName).Equals(".txt"))
+                if (Path.GetExtension(fileUpload.PostedFile.FileName).Equals(".txt", StringComparison.OrdinalIgnoreCase))
                 {
 
 
@@ -501,6 +501,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                         {
                             reader.Close();
                             reader = null;
+                            File.Delete(changedPath);
                             List<ErrorList> ErrorListCollection1 = new List<ErrorList>();
                             ErrorListCollection1 = (ErrorListCollection.Count(item => item.HasCriticalError == true) > 0) ? ErrorListCollection.Where(item => item.HasCriticalError == true).ToList() : ErrorListCollection;
 
@@ -547,6 +548,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
 
                             reader.Close();
                             reader = null;
+                            File.Delete(changedPath);
                            
                             CompanyFacade companyFacade = new CompanyFacade();
                             DataTable dt_List_Of_Comp_Branches_With_Selected_Traces_Comp_Branches = companyFacade.GETCOMPANYBRANCHESFORTRACES();

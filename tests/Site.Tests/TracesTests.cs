@@ -41,6 +41,7 @@ namespace Site.Tests
             Assert.Contains("<td>1</td><td>Branch Code</td><td>9999 Branch Code doesn't exist</td>", html.Replace("\n", "").Replace(" <td>", "<td>").Replace("> <", "><"));
             Assert.Contains("User Name cannot be blank", html);
             Assert.Contains("Cannot have more or less than 3 columns", html);
+            Assert.False(File.Exists(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "TracesImport", "logins.txt")));
             Assert.Equal("", site.Sql("SELECT ifnull(group_concat(TRACESACNAME), '') FROM Branch"));
         }
 
@@ -51,6 +52,7 @@ namespace Site.Tests
             Assert.Equal("File Imported successfully...", browser.Alert());
             Assert.Equal("traceuser1|traceuser2", site.Sql("SELECT group_concat(TRACESACNAME, '|') FROM Branch WHERE ID IN (3, 4)"));
             Assert.DoesNotContain("Secret#1", site.Sql("SELECT TRACESACPWD FROM Branch WHERE ID = 3"));
+            Assert.False(File.Exists(Path.Combine(site.Root, "UserFiles", "2019-20", "1", "TracesImport", "logins.txt")));
 
             Assert.Equal("Please select only .txt file", Import("logins.csv", "1001µaµb\n").Alert());
         }
@@ -81,8 +83,6 @@ namespace Site.Tests
             Assert.Equal("CCCCC3333C", row[17]);
             AssertLogin(row[19], row[20]);
             Assert.Null(sheet.GetRow(2));
-        }
-
 
             // With only two deductees the third's fields stay, empty, before the login.
             site.Sql("DELETE FROM Deduction WHERE ID > 2;");
@@ -91,6 +91,8 @@ namespace Site.Tests
             fields = Encoding.UTF8.GetString(browser.Download().Body).Trim('\uFEFF').Split('µ');
             Assert.Equal(new[] { "BBBBB2222B", "150.00", "", "" }, fields.Skip(15).Take(4));
             AssertLogin(fields[19], fields[20]);
+        }
+
         // The user name field is the row's key followed by the name encrypted under its first four characters.
         private static void AssertLogin(string userName, string password)
         {
