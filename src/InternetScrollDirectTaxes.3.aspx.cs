@@ -273,7 +273,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                 var myArray = row.ItemArray;
                 var outputRow = templateSheet.CreateRow(startRowIndex);
 
-                for (startColIndex = 0; startColIndex < myArray.Length; startColIndex++)
+                for (int column = 0; column < myArray.Length; column++)
                 {
                     outputRow.CreateCell(startColIndex + column).SetCellValue(Convert.ToString(myArray[column]));
                 }
@@ -570,6 +570,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                         ShowAlertMessage("No records found in text file...!");
                         reader.Close();
                         reader = null;
+                        File.Delete(changedPath);
                         hlinkErrorFile.Visible = false;
                         btnImportTraces.Text = "Import File";
                         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "DisplayControls", "DisplayControls(1);", true);
