@@ -130,7 +130,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
     private DateTime GetToDate(String month)
     {
         DateTime date = DateTime.Now;
-        bool isLeapYear = DateTime.IsLeapYear(Convert.ToInt32(Convert.ToInt32(month) < 4 ? Convert.ToInt32(SessionHelper.Current.FinYear) + 1 : Convert.ToInt32(SessionHelper.Current.FinYear)));
+        bool isLeapYear = DateTime.IsLeapYear(Convert.ToInt32(month) < 4 ? Convert.ToInt32(SessionHelper.Current.FinYear) + 1 : Convert.ToInt32(SessionHelper.Current.FinYear));
 
         switch (month)
         {
@@ -266,7 +266,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
             DataTable dataSource = new DataTable();
             dataSource = ds.Tables[i];
 
-            NPOI.SS.UserModel.ISheet templateSheet = (hssfworkbook as NPOI.SS.UserModel.IWorkbook).GetSheet(templateSheetName);
+            NPOI.SS.UserModel.ISheet templateSheet = hssfworkbook.GetSheet(templateSheetName);
 
             foreach (DataRow row in dataSource.Rows)
             {
@@ -380,7 +380,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
 
                     string mainFolderPath = Server.MapPath("~");
 
-                    int branchID = Convert.ToInt32(SessionHelper.Current.SelectedBranchID);
+                    int branchID = SessionHelper.Current.SelectedBranchID;
                     int finYeat = Common.ConvertToInt(SessionHelper.Current.FinYear);
                     var finYearTnxt = Common.ConvertToString(finYeat) + "-" + Common.ConvertToString(finYeat + 1).Substring(2);
 
@@ -435,51 +435,51 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                         {
                             Description = "";
                             ColumnNumber = "";
-                            branchCode = arrLines[0].ToString();
+                            branchCode = arrLines[0];
                             index = arrBranchCodes.ToList().FindIndex(delegate (string codes) { return codes.Split('-')[0] == branchCode.Trim(); });
                             if (index == -1)
                             {
                                 hasCriticalError = true;
-                                ErrorListCollection.Add(CreateError(LINE_NUMBER, "Branch Code", branchCode.ToString() + " Branch Code doesn't exist"));
+                                ErrorListCollection.Add(CreateError(LINE_NUMBER, "Branch Code", branchCode + " Branch Code doesn't exist"));
                             }
 
-                            if (arrLines[0].ToString().Trim() == "")
+                            if (arrLines[0].Trim() == "")
                             {
                                 hasCriticalError = true;
                                 ErrorListCollection.Add(CreateError(LINE_NUMBER, "Branch Code", "Branch Code cannot be blank"));
                             }
 
-                            if (arrLines[1].ToString().Trim() == "")
+                            if (arrLines[1].Trim() == "")
                             {
                                 hasCriticalError = true;
                                 ErrorListCollection.Add(CreateError(LINE_NUMBER, "User Name", "User Name cannot be blank"));
                             }
 
-                            if (arrLines[1].ToString().Trim().Length > 20)
+                            if (arrLines[1].Trim().Length > 20)
                             {
                                 hasCriticalError = true;
                                 ErrorListCollection.Add(CreateError(LINE_NUMBER, "User Name", "User Name cannot be more than 20 characters"));
                             }
 
-                            if (arrLines[1].ToString().Contains(Convert.ToChar(Delimiter_String)) == true)
+                            if (arrLines[1].Contains(Convert.ToChar(Delimiter_String)) == true)
                             {
                                 hasCriticalError = true;
                                 ErrorListCollection.Add(CreateError(LINE_NUMBER, "User Name", "User Name cannot contain special characters like " + Delimiter_String));
                             }
 
-                            if (arrLines[2].ToString().Trim() == "")
+                            if (arrLines[2].Trim() == "")
                             {
                                 hasCriticalError = true;
                                 ErrorListCollection.Add(CreateError(LINE_NUMBER, "Password", "Password cannot be blank"));
                             }
 
-                            if (arrLines[2].ToString().Trim().Length > 50)
+                            if (arrLines[2].Trim().Length > 50)
                             {
                                 hasCriticalError = true;
                                 ErrorListCollection.Add(CreateError(LINE_NUMBER, "Password", "Password cannot be more than 50 characters"));
                             }
 
-                            if (arrLines[2].ToString().Contains(Convert.ToChar(Delimiter_String)) == true)
+                            if (arrLines[2].Contains(Convert.ToChar(Delimiter_String)) == true)
                             {
                                 hasCriticalError = true;
                                 ErrorListCollection.Add(CreateError(LINE_NUMBER, "Password", "Password cannot contain special characters like " + Delimiter_String));
@@ -539,9 +539,9 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
 
                                 string[] arrLines = sLine.Trim().Split(Convert.ToChar(Delimiter_String));
                                 cBF_Traces = new CompanyBranch_For_Traces();
-                                cBF_Traces.BranchCode = arrLines[0].ToString();
-                                cBF_Traces.TRACESACNAME = arrLines[1].ToString();
-                                cBF_Traces.TRACESACPWD = BasePage.Encrypt_Query_String_TRACES(arrLines[2].ToString(), Jalsano.TDS.BusinessObjects.GlobalValues.ReportsISDT().ToString());
+                                cBF_Traces.BranchCode = arrLines[0];
+                                cBF_Traces.TRACESACNAME = arrLines[1];
+                                cBF_Traces.TRACESACPWD = BasePage.Encrypt_Query_String_TRACES(arrLines[2], Jalsano.TDS.BusinessObjects.GlobalValues.ReportsISDT());
                                 cTL.Traces_List.Add(cBF_Traces);
 
                             }

@@ -165,7 +165,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
         bool IncludeTracesReport = false;
         // A missing setting leaves the flag false, and only the exact value "1" turns it on.
         if (ConfigurationManager.AppSettings["EnableTracesReport"] != null)
-            IncludeTracesReport = ConfigurationManager.AppSettings["EnableTracesReport"] == "1" ? true : false;
+            IncludeTracesReport = ConfigurationManager.AppSettings["EnableTracesReport"] == "1";
         // This replaces every other added report with just 61 and 62, so feature-specific
         // additions are lost for a super admin when the setting is on.
         if (IncludeTracesReport && SessionHelper.Current.AuthenticationService.AuthenticatedUser.IsSuperAdmin)

@@ -69,7 +69,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                                                    true);
                         queryString = !rbtnDateWise.Checked
                                           ? "month=" +
-                                            Encrypt_Query_String_Others(ddlMonth.SelectedItem.Value.ToString(), keyword,
+                                            Encrypt_Query_String_Others(ddlMonth.SelectedItem.Value, keyword,
                                                                         false)
                                           : "fromDate=" +
                                             Encrypt_Query_String_Others(
@@ -103,7 +103,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         break;
                     case "5":
                         queryString = "quarterID=" +
-                                          Encrypt_Query_String_Others(ddlQuarter.SelectedItem.Value.ToString(), keyword,
+                                          Encrypt_Query_String_Others(ddlQuarter.SelectedItem.Value, keyword,
                                                                       false);
                         ScriptManager.RegisterStartupScript(this, basePage.GetType(), "OpenReport",
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
@@ -157,7 +157,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         CreateFolder(actualPath);
                         string strAppPath = actualPath + "\\DedFromFinacle.txt";
 
-                        List<string> lines = new TdsDataFacade().GetTextReportData(Convert.ToInt16(ddlMonth.SelectedValue), Convert.ToInt32(Convert.ToInt16(ddlMonth.SelectedValue) < 4 ? (Convert.ToInt32(SessionHelper.Current.FinYear) + 1) : Convert.ToInt32(SessionHelper.Current.FinYear)));
+                        List<string> lines = new TdsDataFacade().GetTextReportData(Convert.ToInt16(ddlMonth.SelectedValue), Convert.ToInt16(ddlMonth.SelectedValue) < 4 ? (Convert.ToInt32(SessionHelper.Current.FinYear) + 1) : Convert.ToInt32(SessionHelper.Current.FinYear));
                         if (lines.Count() > 0)
                         {
                             File.WriteAllLines(strAppPath, lines.ToArray(), Encoding.Default);
@@ -253,7 +253,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         break;
                     case "17":
                         queryString = "month=" +
-                                      Encrypt_Query_String_Others(ddlMonth.SelectedItem.Value.ToString(), keyword, false
+                                      Encrypt_Query_String_Others(ddlMonth.SelectedItem.Value, keyword, false
                                           ) + "&value=" + Encrypt_Query_String_Others(
                                               SessionHelper.Current.AuthenticationService.AuthenticatedUser.IsBranchAdmin
                                                   ? "0"
@@ -374,8 +374,8 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         break;
 
                     case "29":
-                        queryString = "SearchType=" + Encrypt_Query_String_Others(ddlDeductorType.SelectedValue.ToString(), keyword, false); 
-                        queryString = String.Concat(queryString, "&SearchText=", Encrypt_Query_String_Others(txtSearchText.Text.ToString(), keyword, false));
+                        queryString = "SearchType=" + Encrypt_Query_String_Others(ddlDeductorType.SelectedValue, keyword, false); 
+                        queryString = String.Concat(queryString, "&SearchText=", Encrypt_Query_String_Others(txtSearchText.Text, keyword, false));
                         ScriptManager.RegisterStartupScript(this, basePage.GetType(), "OpenReport",
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("DeductorInformation", keyword,
@@ -388,9 +388,9 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("eReturnInfromation", keyword,
                                                                                         false) + "&eReturnType=" +
-                                                            Encrypt_Query_String_Others(rdbeReturnInfo.SelectedValue.ToString(), keyword,
+                                                            Encrypt_Query_String_Others(rdbeReturnInfo.SelectedValue, keyword,
                                                                                         false) + "&quarterID=" +
-                                                            Encrypt_Query_String_Others(ddlQuarter.SelectedValue.ToString(), keyword, false) +
+                                                            Encrypt_Query_String_Others(ddlQuarter.SelectedValue, keyword, false) +
                                                             "','Reports');", true);
                         break;
 
@@ -399,7 +399,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("DeductionOtherThan194A", keyword,
                                                                                         false) + "&month=" +
-                                                            Encrypt_Query_String_Others(ddlMonth.SelectedValue.ToString(), keyword, false) +
+                                                            Encrypt_Query_String_Others(ddlMonth.SelectedValue, keyword, false) +
                                                             "','Reports');", true);
                         break;
 
@@ -408,7 +408,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         ScriptManager.RegisterStartupScript(this, basePage.GetType(), "OpenReport",
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("TANInformation", keyword, false) + "&quarterID=" +
-                                                            Encrypt_Query_String_Others(ddlQuarter.SelectedValue.ToString(), keyword,
+                                                            Encrypt_Query_String_Others(ddlQuarter.SelectedValue, keyword,
                                                                                         false) +
                                                             "','Reports');", true);
                         break;
@@ -418,7 +418,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("DeductionwithDTAAFlag", keyword,
                                                                                         false) + "&quarterID=" +
-                                                            Encrypt_Query_String_Others(ddlQuarter.SelectedValue.ToString(), keyword,
+                                                            Encrypt_Query_String_Others(ddlQuarter.SelectedValue, keyword,
                                                                                         false) +
                                                             "','Reports');", true);
                         break;
@@ -486,7 +486,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                                             Encrypt_Query_String_Others("HigherRateWronglySelected",
                                                                                         keyword, false) + "&quarterID=" +
                                                             Encrypt_Query_String_Others(
-                                                                ddlQuarter.SelectedValue.ToString(), keyword, false) +
+                                                                ddlQuarter.SelectedValue, keyword, false) +
                                                             "','Reports');", true);
                         break;
 
@@ -526,7 +526,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                             string tempPath = Server.MapPath("..") + "\\Templates";
                             string FileSource = tempPath + "\\" + "VerifyPAN" + ".xls";
                             string mapPath = Server.MapPath("~");
-                            int branchID = Convert.ToInt32(SessionHelper.Current.SelectedBranchID);
+                            int branchID = SessionHelper.Current.SelectedBranchID;
                             int financialYear = Common.ConvertToInt(SessionHelper.Current.FinYear);
                             string strFinancialYear = Common.ConvertToString(financialYear) + "-" + Common.ConvertToString(financialYear + 1).Substring(2);
                             string folder = "";
@@ -572,13 +572,13 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                           Encrypt_Query_String_Others(ddlDataAuditType.SelectedItem.Text, keyword,
                                                                       false);
                             queryString = "audittype=" +
-                                          Encrypt_Query_String_Others(ddlDataAuditType.SelectedValue.ToString(), keyword,
+                                          Encrypt_Query_String_Others(ddlDataAuditType.SelectedValue, keyword,
                                                                       false) + "&" + queryString;
                         }
                         else
                         {
                             queryString = "audittype=" +
-                                          Encrypt_Query_String_Others(ddlDataAuditType.SelectedValue.ToString(), keyword,
+                                          Encrypt_Query_String_Others(ddlDataAuditType.SelectedValue, keyword,
                                                                       false) + "&fromDate=" +
                                           Encrypt_Query_String_Others(
                                               Convert.ToDateTime(txtFromDate.Text).ToString("dd/MM/yyyy"), keyword,
@@ -602,7 +602,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                             string tempPath = Server.MapPath("..") + "\\Templates";
                             string FileSource = tempPath + "\\" + (rbtnForm3CD34a.Checked ? "Form3CD 34(a)" : "Form3CD 34(b)") + ".xls";
                             string mapPath = Server.MapPath("~");
-                            int branchID = Convert.ToInt32(SessionHelper.Current.SelectedBranchID);
+                            int branchID = SessionHelper.Current.SelectedBranchID;
                             int financialYear = Common.ConvertToInt(SessionHelper.Current.FinYear);
                             string strFinancialYear = Common.ConvertToString(financialYear) + "-" +
                                                       Common.ConvertToString(financialYear + 1).Substring(2);
@@ -681,7 +681,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                             string tempPath = Server.MapPath("..") + "\\Templates";
                             string FileSource = tempPath + "\\" + "Required Amount" + ".xls";
                             string mapPath = Server.MapPath("~");
-                            int branchID = Convert.ToInt32(SessionHelper.Current.SelectedBranchID);
+                            int branchID = SessionHelper.Current.SelectedBranchID;
                             int financialYear = Common.ConvertToInt(SessionHelper.Current.FinYear);
                             string strFinancialYear = Common.ConvertToString(financialYear) + "-" + Common.ConvertToString(financialYear + 1).Substring(2);
                             string folder = "";
@@ -710,7 +710,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                             FileInfo FileInformation = new FileInfo(fileDestination);
                             if (FileInformation.Exists)
                             {
-                                var fileName = "Required Amount" + "_" + Convert.ToString(ddlMonth.SelectedItem.Text) + ".xls";
+                                var fileName = "Required Amount" + "_" + ddlMonth.SelectedItem.Text + ".xls";
                                 Response.ClearContent();
                                 Response.ContentType = "application/ms-excel";
                                 Response.AddHeader("Content-Disposition", "attachment; filename=" + fileName);
@@ -724,7 +724,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         }
                         break;
                     case "45"://CSI.list file
-                        int branchId = Convert.ToInt32(SessionHelper.Current.SelectedBranchID);
+                        int branchId = SessionHelper.Current.SelectedBranchID;
                         int finYear = Common.ConvertToInt(SessionHelper.Current.FinYear);
                         var strFinYear = Common.ConvertToString(finYear) + "-" + Common.ConvertToString(finYear + 1).Substring(2);
                         var mapPathCsiFile = Server.MapPath("~");
@@ -1500,7 +1500,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                             strDataText = strDataText + drChallan.Field<string>("BSRCODE") + Delimiter_String;
                                             strDataText = strDataText + drChallan.Field<DateTime>("CHALLANPAIDDATE").ToString("dd-MMM-yyyy") + Delimiter_String;
                                             if (drChallan.Field<string>("SERIALNO") != null)
-                                                strDataText = strDataText + drChallan.Field<string>("SERIALNO").ToString().PadLeft(5, '0') + Delimiter_String;
+                                                strDataText = strDataText + drChallan.Field<string>("SERIALNO").PadLeft(5, '0') + Delimiter_String;
                                             else
                                                 strDataText = strDataText + Delimiter_String;
                                             strDataText = strDataText + drChallan.Field<decimal>("CHALLANTOTAL").ToString("0.00") + Delimiter_String;
@@ -1508,7 +1508,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                             if (drChallan.Field<string>("TRACESACNAME") != null && drChallan.Field<string>("TRACESACPWD") != null)
                                             {
                                                 eTDSTracesUsername = drChallan.Field<string>("RVAL") + Encrypt_Query_String_TRACES(drChallan.Field<string>("TRACESACNAME"), drChallan.Field<string>("RVAL").Substring(0, 4));
-                                                strTraces_Password = Decrypt_Query_String_TRACES(drChallan.Field<string>("TRACESACPWD"), GlobalValues.ReportsISDT().ToString());
+                                                strTraces_Password = Decrypt_Query_String_TRACES(drChallan.Field<string>("TRACESACPWD"), GlobalValues.ReportsISDT());
                                                 eTDSTracesPassword = Encrypt_Query_String_TRACES(strTraces_Password, drChallan.Field<string>("RVAL").Substring(0, 4));
                                             }
                                         }
@@ -1551,7 +1551,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                             strDataText = strDataText + eTDSTracesPassword;
                                         }
                                     }
-                                    WriteToFile(strDataText, textTracesExactFile, (iRow < (iBranch - 1) ? false : true));
+                                    WriteToFile(strDataText, textTracesExactFile, iRow >= iBranch - 1);
                                 }
                                 else
                                 {
@@ -1610,7 +1610,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                             drFinalTraces[7] = drChallan.Field<string>("BSRCODE");
                                             drFinalTraces[8] = drChallan.Field<DateTime>("CHALLANPAIDDATE").ToString("dd-MMM-yyyy");
                                             if (drChallan.Field<string>("SERIALNO") != null)
-                                                drFinalTraces[9] = drChallan.Field<string>("SERIALNO").ToString().PadLeft(5, '0');
+                                                drFinalTraces[9] = drChallan.Field<string>("SERIALNO").PadLeft(5, '0');
                                             else
                                                 drFinalTraces[9] = "";
                                             drFinalTraces[10] = drChallan.Field<decimal>("CHALLANTOTAL").ToString("0.00");
@@ -1618,7 +1618,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                             if (drChallan.Field<string>("TRACESACNAME") != null && drChallan.Field<string>("TRACESACPWD") != null)
                                             {
                                                 eTDSTracesUsername = drChallan.Field<string>("RVAL") + Encrypt_Query_String_TRACES(drChallan.Field<string>("TRACESACNAME"), drChallan.Field<string>("RVAL").Substring(0, 4));
-                                                strTraces_Password = Decrypt_Query_String_TRACES(drChallan.Field<string>("TRACESACPWD"), GlobalValues.ReportsISDT().ToString());
+                                                strTraces_Password = Decrypt_Query_String_TRACES(drChallan.Field<string>("TRACESACPWD"), GlobalValues.ReportsISDT());
                                                 eTDSTracesPassword = Encrypt_Query_String_TRACES(strTraces_Password, drChallan.Field<string>("RVAL").Substring(0, 4));
                                             }
                                         }
@@ -1811,8 +1811,8 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                     case "65":
                         var splitFrominSFITDS = txtSFITDSFromDate.Text.Split('/');
                         var splitToInSFITDS = txtSFITDSToDate.Text.Split('/');
-                        string sfitds_fromdate = splitFrominSFITDS[1].ToString() + "/" + splitFrominSFITDS[0].ToString() + "/" + splitFrominSFITDS[2].ToString();
-                        string sfitds_todate = splitToInSFITDS[1].ToString() + "/" + splitToInSFITDS[0].ToString() + "/" + splitToInSFITDS[2].ToString();
+                        string sfitds_fromdate = splitFrominSFITDS[1] + "/" + splitFrominSFITDS[0] + "/" + splitFrominSFITDS[2];
+                        string sfitds_todate = splitToInSFITDS[1] + "/" + splitToInSFITDS[0] + "/" + splitToInSFITDS[2];
                         ScriptManager.RegisterStartupScript(this, basePage.GetType(), "OpenReport",
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("ShortFallInTDS", keyword, false) +
@@ -1824,14 +1824,14 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         ScriptManager.RegisterStartupScript(this, basePage.GetType(), "OpenReport",
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("Reconciliation of Deductions", keyword, false) +
-                                                            "&month=" + Encrypt_Query_String_Others(ddlMonth.SelectedValue.ToString(), keyword, false) + "&monthName=" + Encrypt_Query_String_Others(ddlMonth.SelectedItem.Text, keyword, false) +
+                                                            "&month=" + Encrypt_Query_String_Others(ddlMonth.SelectedValue, keyword, false) + "&monthName=" + Encrypt_Query_String_Others(ddlMonth.SelectedItem.Text, keyword, false) +
                                                             "','Reports');", true);
                         break;
                     case "67":
                         ScriptManager.RegisterStartupScript(this, basePage.GetType(), "OpenReport",
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("Challan Reconciliation", keyword, false) +
-                                                            "&quarterID=" + Encrypt_Query_String_Others(ddlQuarter.SelectedValue.ToString(), keyword, false) +
+                                                            "&quarterID=" + Encrypt_Query_String_Others(ddlQuarter.SelectedValue, keyword, false) +
                                                             "','Reports');", true);
                         break;
                     case "68":
@@ -1843,7 +1843,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "OpenReport",
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("Manual Deductions Challan Not Paid", keyword, false) +
-                                                            "&quarterID=" + Encrypt_Query_String_Others(ddlQuarter.SelectedValue.ToString(), keyword, false) +
+                                                            "&quarterID=" + Encrypt_Query_String_Others(ddlQuarter.SelectedValue, keyword, false) +
                                                             "','Reports');", true);
                         break;
 
@@ -1960,7 +1960,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         break;
 
                     case "74":
-                        queryString = string.Concat(queryString, "&quarterID=" + Encrypt_Query_String_Others(ddlQuarter.SelectedValue.ToString(), keyword, false) + "&panList=" + Encrypt_Query_String_Others("", keyword, false));
+                        queryString = string.Concat(queryString, "&quarterID=" + Encrypt_Query_String_Others(ddlQuarter.SelectedValue, keyword, false) + "&panList=" + Encrypt_Query_String_Others("", keyword, false));
                         ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "OpenReport",
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("TDS deducted but having Form15G/15H records", keyword, false) +
@@ -1976,7 +1976,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
 
                         int financialYear5 = Common.ConvertToInt(SessionHelper.Current.FinYear);
                         var financialYear5Str = Common.ConvertToString(financialYear5) + "-" + Common.ConvertToString(financialYear5 + 1).Substring(2);
-                        int branchId5 = Convert.ToInt32(SessionHelper.Current.SelectedBranchID);
+                        int branchId5 = SessionHelper.Current.SelectedBranchID;
 
                         string tempPathSource5 = Server.MapPath("..") + "\\Templates";
 
@@ -2020,7 +2020,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                 WriteExcel(dsTDSRecReport,
                                            fileDestination5,
                                            fieldsToBeMadeOmit,
-                                           false, string.Empty, true, 1, "TDS Reconciliation Report for Quarter-"+ddlTDSRecReportQtr.SelectedValue.ToString());
+                                           false, string.Empty, true, 1, "TDS Reconciliation Report for Quarter-"+ddlTDSRecReportQtr.SelectedValue);
                                 hlinkDownloadFile.NavigateUrl = "..\\Download\\Download.aspx?URL=" +
                                    Encrypt_Query_String_Others(fileDestination5, keyword, false);
                                 hlinkDownloadFile.Visible = true;
@@ -2032,7 +2032,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         break;
 
                     case "76":
-                        queryString = string.Concat(queryString, "&quarterID=" + Encrypt_Query_String_Others(ddlFrm27DedQuarter.SelectedValue.ToString(), keyword, false) + "&countryID=" + Encrypt_Query_String_Others(ddlCountries.SelectedValue.ToString(), keyword, false) + "&taxRate=" + Encrypt_Query_String_Others(txtTaxRate.Text.ToString(), keyword, false));
+                        queryString = string.Concat(queryString, "&quarterID=" + Encrypt_Query_String_Others(ddlFrm27DedQuarter.SelectedValue, keyword, false) + "&countryID=" + Encrypt_Query_String_Others(ddlCountries.SelectedValue, keyword, false) + "&taxRate=" + Encrypt_Query_String_Others(txtTaxRate.Text, keyword, false));
                         ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "OpenReport",
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("Form 27Q - Deductions", keyword, false) +
@@ -2064,8 +2064,8 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         break;
                     case "79"://CD and DD Report
                         queryString =
-                                  "&ReferenceNo=" + Encrypt_Query_String_Others(txtCDandDDCust.Text.ToString(), keyword, false) + "&Pan=" + Encrypt_Query_String_Others(txtCDandDDPan.Text.ToString(), keyword, false) + 
-                                  "&formID=" + Encrypt_Query_String_Others(ddlCDandForm.SelectedValue.ToString(), keyword, false) + "&FormNo=" + Encrypt_Query_String_Others(ddlCDandForm.SelectedItem.ToString(), keyword, false) + "&quarterID=" + Encrypt_Query_String_Others(ddlCDandDDQuarter.SelectedValue.ToString(), keyword, false);
+                                  "&ReferenceNo=" + Encrypt_Query_String_Others(txtCDandDDCust.Text, keyword, false) + "&Pan=" + Encrypt_Query_String_Others(txtCDandDDPan.Text, keyword, false) + 
+                                  "&formID=" + Encrypt_Query_String_Others(ddlCDandForm.SelectedValue, keyword, false) + "&FormNo=" + Encrypt_Query_String_Others(ddlCDandForm.SelectedItem.ToString(), keyword, false) + "&quarterID=" + Encrypt_Query_String_Others(ddlCDandDDQuarter.SelectedValue, keyword, false);
                         ScriptManager.RegisterStartupScript(Page, this.Page.GetType(), "Openreport",
                                                             "window.open('../ReportViewer/ReportViewer.aspx?rpt=" +
                                                             Encrypt_Query_String_Others("CD and DD Information", keyword, false) +

@@ -44,7 +44,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
     {
         get
         {
-            return (SaralTDS)(object)base.Master;
+            return (SaralTDS)base.Master;
         }
     }
     #region Event handlers
