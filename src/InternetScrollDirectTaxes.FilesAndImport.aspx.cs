@@ -263,8 +263,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
             int startRowIndex = Convert.ToInt32(spliter[1]) - 1;
             int startColIndex = Convert.ToInt32(spliter[2]);
 
-            DataTable dataSource = new DataTable();
-            dataSource = ds.Tables[i];
+            DataTable dataSource = ds.Tables[i];
 
             NPOI.SS.UserModel.ISheet templateSheet = hssfworkbook.GetSheet(templateSheetName);
 
@@ -291,21 +290,18 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
     private void InitializeWorkbook(string outputFilePath)
     {
 
-        string templateFilePath = outputFilePath;
-
-        var template = new System.IO.FileStream(templateFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+        var template = new System.IO.FileStream(outputFilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
         hssfworkbook = new HSSFWorkbook(template);
 
     }
     private void WriteToFile(string outputFilePath)
     {
-        String path = outputFilePath;
-        FileInfo fi = new FileInfo(path);
+        FileInfo fi = new FileInfo(outputFilePath);
         if (fi.IsReadOnly)
         {
             fi.IsReadOnly = false;
         }
-        FileStream file = new FileStream(path, FileMode.Create);
+        FileStream file = new FileStream(outputFilePath, FileMode.Create);
         hssfworkbook.Write(file);
         file.Close();
         file.Dispose();
@@ -373,9 +369,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                     string changedPath = string.Empty;
                     string sLine = string.Empty;
                     bool hasCriticalError = false;
-                    string Description = string.Empty;
                     string branchCode = string.Empty;
-                    string ColumnNumber = string.Empty;
                     int index = 0;
 
                     string mainFolderPath = Server.MapPath("~");
@@ -433,8 +427,6 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
 
                         if (arrLines.Count() == 3)
                         {
-                            Description = "";
-                            ColumnNumber = "";
                             branchCode = arrLines[0];
                             index = arrBranchCodes.ToList().FindIndex(delegate (string codes) { return codes.Split('-')[0] == branchCode.Trim(); });
                             if (index == -1)
@@ -502,8 +494,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                             reader.Close();
                             reader = null;
                             File.Delete(changedPath);
-                            List<ErrorList> ErrorListCollection1 = new List<ErrorList>();
-                            ErrorListCollection1 = (ErrorListCollection.Count(item => item.HasCriticalError == true) > 0) ? ErrorListCollection.Where(item => item.HasCriticalError == true).ToList() : ErrorListCollection;
+                            List<ErrorList> ErrorListCollection1 = (ErrorListCollection.Count(item => item.HasCriticalError == true) > 0) ? ErrorListCollection.Where(item => item.HasCriticalError == true).ToList() : ErrorListCollection;
 
                             var dataSet = ListConvertor.ConvertToDataSet(ErrorListCollection1.GetType().GetGenericArguments()[0], ErrorListCollection1);
                             DataSet dsErrors = new DataSet();
@@ -515,8 +506,6 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                             dataSet.Dispose();
                             hlinkErrorFile.Visible = true;
 
-                            DirectoryInfo FilePath1 = Directory.GetParent(changedPath);
-                            string errorFileDirectory = FilePath1.FullName;
                             btnImportTraces.Text = "Import File";
                             hlinkErrorFile.NavigateUrl = uploadedfilepath;
                             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "DisplayControls", "DisplayControls(1);", true);
@@ -528,7 +517,6 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                             ErrorListCollection = null;
                             hlinkErrorFile.Visible = false;
                             DataTable dtTracesList = new DataTable("OutputData");
-                            CompanyBranch_For_Traces cBF_Traces = new CompanyBranch_For_Traces();
 
                             reader = new StreamReader(changedPath);
                             Company_Traces_List cTL = new Company_Traces_List();
@@ -538,7 +526,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
 
 
                                 string[] arrLines = sLine.Trim().Split(Convert.ToChar(Delimiter_String));
-                                cBF_Traces = new CompanyBranch_For_Traces();
+                                CompanyBranch_For_Traces cBF_Traces = new CompanyBranch_For_Traces();
                                 cBF_Traces.BranchCode = arrLines[0];
                                 cBF_Traces.TRACESACNAME = arrLines[1];
                                 cBF_Traces.TRACESACPWD = BasePage.Encrypt_Query_String_TRACES(arrLines[2], Jalsano.TDS.BusinessObjects.GlobalValues.ReportsISDT());

@@ -194,9 +194,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
 
     private void AddReports(string reportToAdd)
     {
-        Dictionary<int, string> dicReport = new Dictionary<int, string>();
-
-        dicReport = GetReportNameDictionary();
+        Dictionary<int, string> dicReport = GetReportNameDictionary();
 
         // The trailing comma is trimmed here too, so "57,56," splits into "57" and "56".
         reportToAdd = (reportToAdd.EndsWith(",") ? reportToAdd.Substring(0, reportToAdd.Length - 1) : reportToAdd);

@@ -763,8 +763,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
 
                     case "46":
                         var queryCQ = "";
-                        var index = "";
-                        index = cmbTaxSection.SelectedIndex.ToString();
+                        var index = cmbTaxSection.SelectedIndex.ToString();
                         if (txtFromDate.Text != string.Empty)
                         {
                             queryString = "&fromDate="
@@ -1969,7 +1968,6 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
 
                     case "75":
                         string quarter = string.Empty;
-                        DataSet dsTDSRecReport = new DataSet();
 
                         string mapPath5 = Server.MapPath("~");
                         var tempPath5 = "";
@@ -2001,7 +1999,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                         using (DataTable dtTDSRecReport = new TdsDataFacade().GetTDSReconciliationReport(quarter))
                             if (dtTDSRecReport.Rows.Count > 0)
                             {
-                                dsTDSRecReport = dtTDSRecReport.DataSet;
+                                DataSet dsTDSRecReport = dtTDSRecReport.DataSet;
                                 string strFilename5 = "TDSReconciliationReport.xls";
                                 var fileDestination5 = tempPath5 + "\\" + strFilename5;
 
