@@ -151,7 +151,7 @@
     <tr class="input" id="rowForm3CD"><td></td><td>
         <asp:RadioButton ID="rbtnForm3CD34a" runat="server" GroupName="Form3CD" Text="34(a)" Checked="true" />
         <asp:RadioButton ID="rbtnForm3CD34b" runat="server" GroupName="Form3CD" Text="34(b)" /></td></tr>
-    <tr class="input" id="rowSection"><td><asp:Label ID="ASPxLabel3" runat="server" Text="Section" /></td><td>
+    <tr class="input" id="rowSection"><td><asp:Label ID="lblSection" runat="server" Text="Section" /></td><td>
         <asp:ListBox ID="cmbTaxSection" runat="server" SelectionMode="Multiple" Rows="6" />
         <asp:TextBox ID="txtSection" runat="server" ReadOnly="true" /></td></tr>
     <tr class="input" id="rowDeductionWise"><td></td><td>

@@ -186,15 +186,15 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
         byte[] vbyte = Convert.FromBase64String(viewState);
         vbyte = Compressor.Decompress(vbyte);
 
-        LosFormatter formater = new LosFormatter(true, ViewStateUserKey);
-        return formater.Deserialize(Convert.ToBase64String(vbyte));
+        LosFormatter formatter = new LosFormatter(true, ViewStateUserKey);
+        return formatter.Deserialize(Convert.ToBase64String(vbyte));
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        LosFormatter formater = new LosFormatter(true, ViewStateUserKey);
+        LosFormatter formatter = new LosFormatter(true, ViewStateUserKey);
         StringWriter writer = new StringWriter();
-        formater.Serialize(writer, viewState);
+        formatter.Serialize(writer, viewState);
         string viewStateString = writer.ToString();
 
         byte[] vbyte = Convert.FromBase64String(viewStateString);
@@ -256,12 +256,12 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
 
         for (int i = 0; i < ds.Tables.Count; i++)
         {
-            string[] total = allSheetInfo.Split(';');
-            string[] spliter = total[i].Split(',');
+            string[] sheetInfos = allSheetInfo.Split(';');
+            string[] sheetInfo = sheetInfos[i].Split(',');
 
-            String templateSheetName = spliter[0];
-            int startRowIndex = Convert.ToInt32(spliter[1]) - 1;
-            int startColIndex = Convert.ToInt32(spliter[2]);
+            String templateSheetName = sheetInfo[0];
+            int startRowIndex = Convert.ToInt32(sheetInfo[1]) - 1;
+            int startColIndex = Convert.ToInt32(sheetInfo[2]);
 
             DataTable dataSource = ds.Tables[i];
 
@@ -269,12 +269,12 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
 
             foreach (DataRow row in dataSource.Rows)
             {
-                var myArray = row.ItemArray;
+                var values = row.ItemArray;
                 var outputRow = templateSheet.CreateRow(startRowIndex);
 
-                for (int column = 0; column < myArray.Length; column++)
+                for (int column = 0; column < values.Length; column++)
                 {
-                    outputRow.CreateCell(startColIndex + column).SetCellValue(Convert.ToString(myArray[column]));
+                    outputRow.CreateCell(startColIndex + column).SetCellValue(Convert.ToString(values[column]));
                 }
                 startRowIndex++;
             }
@@ -375,25 +375,25 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                     string mainFolderPath = Server.MapPath("~");
 
                     int branchID = SessionHelper.Current.SelectedBranchID;
-                    int finYeat = Common.ConvertToInt(SessionHelper.Current.FinYear);
-                    var finYearTnxt = Common.ConvertToString(finYeat) + "-" + Common.ConvertToString(finYeat + 1).Substring(2);
+                    int finYear = Common.ConvertToInt(SessionHelper.Current.FinYear);
+                    var finYearText = Common.ConvertToString(finYear) + "-" + Common.ConvertToString(finYear + 1).Substring(2);
 
                     string fileDir = "";
-                    string uploadedfilepath = "";
+                    string errorFileUrl = "";
                     bool hasdata = false;
 
 
 
                     fileDir = mainFolderPath + "\\UserFiles";
                     CreateFolder(fileDir);
-                    fileDir = fileDir + "\\" + finYearTnxt;
+                    fileDir = fileDir + "\\" + finYearText;
                     CreateFolder(fileDir);
                     fileDir = fileDir + "\\" + branchID;
                     CreateFolder(fileDir);
                     fileDir += "\\TracesImport";
                     CreateFolder(fileDir);
 
-                    uploadedfilepath = "..\\UserFiles\\" + finYearTnxt + "\\" + branchID + "\\TracesImport\\Error_List.html";
+                    errorFileUrl = "..\\UserFiles\\" + finYearText + "\\" + branchID + "\\TracesImport\\Error_List.html";
 
                     if (System.IO.File.Exists(changedPath))
                     {
@@ -494,9 +494,9 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                             reader.Close();
                             reader = null;
                             File.Delete(changedPath);
-                            List<ErrorList> ErrorListCollection1 = (ErrorListCollection.Count(item => item.HasCriticalError == true) > 0) ? ErrorListCollection.Where(item => item.HasCriticalError == true).ToList() : ErrorListCollection;
+                            List<ErrorList> CriticalErrorCollection = (ErrorListCollection.Count(item => item.HasCriticalError == true) > 0) ? ErrorListCollection.Where(item => item.HasCriticalError == true).ToList() : ErrorListCollection;
 
-                            var dataSet = ListConvertor.ConvertToDataSet(ErrorListCollection1.GetType().GetGenericArguments()[0], ErrorListCollection1);
+                            var dataSet = ListConvertor.ConvertToDataSet(CriticalErrorCollection.GetType().GetGenericArguments()[0], CriticalErrorCollection);
                             DataSet dsErrors = new DataSet();
                             DataTable dtErrors = dataSet.Tables[0].Copy();
                             dtErrors.TableName = "Errors";
@@ -507,7 +507,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
                             hlinkErrorFile.Visible = true;
 
                             btnImportTraces.Text = "Import File";
-                            hlinkErrorFile.NavigateUrl = uploadedfilepath;
+                            hlinkErrorFile.NavigateUrl = errorFileUrl;
                             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "DisplayControls", "DisplayControls(1);", true);
                         }
                         else
@@ -625,9 +625,9 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
     }
     private void GenerateErrorFile(DataSet dataSet, string filePath)
     {
-        string strkeyPath = "";
-        DirectoryInfo FilePath = Directory.GetParent(filePath);
-        string errorFileDirectory = FilePath.FullName;
+        string xslFilePath = "";
+        DirectoryInfo errorFolder = Directory.GetParent(filePath);
+        string errorFileDirectory = errorFolder.FullName;
 
         dataSet.DataSetName = "DocumentElement";
         System.IO.FileInfo xmlFile = new System.IO.FileInfo(errorFileDirectory + "\\Traces_Errors.xml");
@@ -643,19 +643,19 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage, System.Web.Se
         }
 
         dataSet.WriteXml(errorFileDirectory + "\\Traces_Errors.xml");
-        strkeyPath = Server.MapPath("~") + "\\Customization\\Traces_Errors_List.xsl";
-        if (File.Exists(strkeyPath) == true && File.Exists(errorFileDirectory + "\\Traces_Errors.xml") == true)
+        xslFilePath = Server.MapPath("~") + "\\Customization\\Traces_Errors_List.xsl";
+        if (File.Exists(xslFilePath) == true && File.Exists(errorFileDirectory + "\\Traces_Errors.xml") == true)
         {
-            using (XmlWriter xmlWriter1 = XmlWriter.Create(errorFileDirectory + "\\Error_List.html"))
+            using (XmlWriter xmlWriter = XmlWriter.Create(errorFileDirectory + "\\Error_List.html"))
             {
                 if (File.Exists(errorFileDirectory + "//Error_List.html") == true)
                 {
-                    XslCompiledTransform xslCompiledTransform1 = new XslCompiledTransform();
+                    XslCompiledTransform xslCompiledTransform = new XslCompiledTransform();
                     XsltSettings xs = new XsltSettings();
                     xs.EnableScript = true;
-                    xslCompiledTransform1.Load(strkeyPath, xs, null);
+                    xslCompiledTransform.Load(xslFilePath, xs, null);
                     XPathDocument xPathDocument = new XPathDocument(errorFileDirectory + "\\Traces_Errors.xml");
-                    xslCompiledTransform1.Transform(xPathDocument, xmlWriter1);
+                    xslCompiledTransform.Transform(xPathDocument, xmlWriter);
                 }
             }
         }

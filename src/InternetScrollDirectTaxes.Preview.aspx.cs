@@ -1892,17 +1892,17 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
 
                         if (iPan > 0)
                         {
-                            using (StreamWriter writeTanFile = new StreamWriter(textPanExactFile, true))
+                            using (StreamWriter writePanFile = new StreamWriter(textPanExactFile, true))
                             {
                                 for (var iRow = 0; iRow < iPan; iRow++)
                                 {
                                     if(iRow < iPan-1)
                                     {
-                                        writeTanFile.WriteLine(dtPan.Rows[iRow]["PANLIST"].ToString().Trim());
+                                        writePanFile.WriteLine(dtPan.Rows[iRow]["PANLIST"].ToString().Trim());
                                     }
                                     else
                                     {
-                                        writeTanFile.Write(dtPan.Rows[iRow]["PANLIST"].ToString().Trim());
+                                        writePanFile.Write(dtPan.Rows[iRow]["PANLIST"].ToString().Trim());
                                     }
                                 }
                             }
@@ -2003,8 +2003,8 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                 string strFilename5 = "TDSReconciliationReport.xls";
                                 var fileDestination5 = tempPath5 + "\\" + strFilename5;
 
-                                string tempPathExceptionFile5 = tempPathSource5 + "\\" + "TDSReconciliationReport.xls";
-                                File.Copy(tempPathExceptionFile5, fileDestination5, true);
+                                string templateFile5 = tempPathSource5 + "\\" + "TDSReconciliationReport.xls";
+                                File.Copy(templateFile5, fileDestination5, true);
 
                                 FileInfo fo = new FileInfo(fileDestination5);
                                 if (fo.IsReadOnly)
@@ -2013,11 +2013,11 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                 }
                                 sbForExcel.Append("TDS Reconciliation Report,2,0;");
 
-                                string fieldsToBeMadeOmit = sbForExcel.ToString();
+                                string fieldtext = sbForExcel.ToString();
                                 fo = null;
                                 WriteExcel(dsTDSRecReport,
                                            fileDestination5,
-                                           fieldsToBeMadeOmit,
+                                           fieldtext,
                                            false, string.Empty, true, 1, "TDS Reconciliation Report for Quarter-"+ddlTDSRecReportQtr.SelectedValue);
                                 hlinkDownloadFile.NavigateUrl = "..\\Download\\Download.aspx?URL=" +
                                    Encrypt_Query_String_Others(fileDestination5, keyword, false);
@@ -2071,7 +2071,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                                                             "','Reports');", true);
                         break;
                 }
-                bool btnDownload = hlinkDownloadFile.Visible;
+                bool isDownloadVisible = hlinkDownloadFile.Visible;
                 if (reportType != "63" && reportType != "61" && reportType != "75" && reportType != "71" && reportType != "79")
                     ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "DisplayControls",
                                                         "DisplayControls(1);", true);
@@ -2081,20 +2081,20 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
                 if (!isTrace)
                     ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "Disable_Traces_Report",
                                                         "Disable_Traces_Report();", true);
-                hlinkDownloadFile.Visible = btnDownload;
+                hlinkDownloadFile.Visible = isDownloadVisible;
                 btnPreview.Text = "Preview";
             }
         }
         catch (Exception ex)
         {
-            bool btnDownload = hlinkDownloadFile.Visible;
+            bool isDownloadVisible = hlinkDownloadFile.Visible;
             if (reportType != "63" && reportType != "61")
                 ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "DisplayControls",
                                                     "DisplayControls(1);", true);
             if (!isTrace)
                 ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "Disable_Traces_Report",
                                                     "Disable_Traces_Report();", true);
-            hlinkDownloadFile.Visible = btnDownload;
+            hlinkDownloadFile.Visible = isDownloadVisible;
             btnPreview.Text = "Preview";
             ShowAlertMessage(ex.Message);
         }

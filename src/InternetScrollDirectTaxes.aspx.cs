@@ -88,7 +88,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
     #endregion
     private bool LoadDataAuditType()
     {
-        bool dataTable = false;
+        bool isLoaded = false;
         string datafilepath = Server.MapPath("~/da.set");
         if (File.Exists(datafilepath))
         {
@@ -123,18 +123,18 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
             // Drops the last bound entry. With an empty category list this throws, because the
             // index becomes -1.
             ddlDataAuditType.Items.RemoveAt(ddlDataAuditType.Items.Count - 1);
-            dataTable = true;
+            isLoaded = true;
         }
         else
         {
             // Without da.set the data-audit report (value 40) is taken out of the report list.
             lstReportType.Items.Remove(lstReportType.Items.FindByValue("40"));
         }
-        return dataTable;
+        return isLoaded;
     }
     private void LoadBGLCodes()
     {
-        ASPxLabel3.Text = "Bgl Code";
+        lblSection.Text = "Bgl Code";
         List<TDSRate> bglCodes = new TDSRateFacade().GetBGLCodeFENNORIX();
         var codes = (from ts in bglCodes
                      select new { SectionID = ts.BGLCodeID, SectionName = ts.BGLCode.Substring(0, ts.BGLCode.IndexOf('-')) }).ToList();

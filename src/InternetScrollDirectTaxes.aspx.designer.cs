@@ -2,7 +2,7 @@
 
 public partial class Reports_InternetScrollDirectTaxes
 {
-    protected global::System.Web.UI.WebControls.Label ASPxLabel3;
+    protected global::System.Web.UI.WebControls.Label lblSection;
     protected global::System.Web.UI.WebControls.Label lblSelectedRpt;
     protected global::System.Web.UI.WebControls.Button btnPreview;
     protected global::System.Web.UI.WebControls.Button btnImportTraces;
