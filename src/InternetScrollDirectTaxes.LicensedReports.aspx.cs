@@ -42,11 +42,11 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
         {
             reportToRemove = "0,1,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17,18,20,22,24,25,27,40,41,42,43,45,";
             reportToAdd = "57,";
-            // This and the admin check below split users the same way. Non-admins lose report 2, and branch or
+            // This and line 48 split users the same way. Non-admins lose report 2, and branch or
             // super admins gain 56, 58 and 64.
             if (SessionHelper.Current.AuthenticationService.AuthenticatedUser.IsBranchAdmin == false && SessionHelper.Current.AuthenticationService.AuthenticatedUser.IsSuperAdmin == false)
                 reportToRemove += "2,";
-            // Convert.ToInt32 throws if FinYear is not numeric. The challan correction block uses Common.ConvertToInt
+            // Convert.ToInt32 throws if FinYear is not numeric. Line 63 uses Common.ConvertToInt
             // for the same value instead.
             if (Convert.ToInt32(SessionHelper.Current.FinYear) >= 2016)
                 reportToRemove += "26,";
@@ -94,7 +94,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
         {
             reportToRemove = "0,1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,16,17,18,19,20,21,22,23,24,25,26,27,28,29,30,31,39,40,41,42,43,45,53,54,55,";
         }
-        // Either feature enters this block. The two checks inside then add the parts for whichever of
+        // Either feature enters this block. Lines 92 and 98 then add the parts for whichever of
         // the two are licensed, so both can apply.
         if (ApplicationHelper.Current.License.Features[SessionHelper.Current.FinancialYear].AccessControls[Access.ManualPayment] || ApplicationHelper.Current.License.Features[SessionHelper.Current.FinancialYear].AccessControls[Access.RequiredAmt])
         {
@@ -165,7 +165,7 @@ public partial class Reports_InternetScrollDirectTaxes : BasePage
         bool IncludeTracesReport = false;
         // A missing setting leaves the flag false, and only the exact value "1" turns it on.
         if (ConfigurationManager.AppSettings["EnableTracesReport"] != null)
-            IncludeTracesReport = ConfigurationManager.AppSettings["EnableTracesReport"] == "1";
+            IncludeTracesReport = ConfigurationManager.AppSettings["EnableTracesReport"] == "1" ? true : false;
         // This replaces every other added report with just 61 and 62, so feature-specific
         // additions are lost for a super admin when the setting is on.
         if (IncludeTracesReport && SessionHelper.Current.AuthenticationService.AuthenticatedUser.IsSuperAdmin)
